@@ -26,6 +26,11 @@ namespace cntlDigPerson
   
         };
 
+        public Verify()
+        {
+            InitializeComponent();
+        }
+
         public string GetText()
         {
             return "Hello cntlDigPerson!";
