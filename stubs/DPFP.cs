@@ -70,7 +70,7 @@ namespace DPFP.Processing
         {
             if (Sample.Bytes.Length > 0)
             {
-                Features = new FeatureSet(new MemoryStream(Sample.Bytes));
+                Features = new FeatureSet { Bytes = Sample.Bytes };
                 Feedback = Capture.CaptureFeedback.Good;
             }
         }
