@@ -148,7 +148,7 @@ namespace cntlDigPerson
 
     [ComImport]
     [InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
-    [Guid("9C7D9AB5-22A8-431B-8507-594CD3BBEC5B")]
+    [Guid("CB5BDC81-93C1-11CF-8F20-00805F2CD064")]
     interface IObjectSafety
     {
         [MethodImpl(MethodImplOptions.PreserveSig)]

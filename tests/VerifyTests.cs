@@ -51,6 +51,7 @@ namespace cntlDigPerson
             Assert.Equal(3, supported);
             Assert.Equal(3, enabled);
             Assert.Equal(0, control.SetInterfaceSafetyOptions(ref riid, 0, 0));
+            Assert.Equal(new Guid("CB5BDC81-93C1-11CF-8F20-00805F2CD064"), typeof(Verify).GetInterface("IObjectSafety").GUID);
         }
     }
 }
