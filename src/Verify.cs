@@ -141,8 +141,8 @@ namespace cntlDigPerson
     interface IVerify
     {
         string GetText();
-        string Verify_Str(string s1, string s2);
-        string Verify_Fing(DPFP.Sample s1, string s2);
+        string Verify_Str(string enroll_finger, string compareTo);
+        string Verify_Fing(DPFP.Sample sample, string compareTo);
 
     }
 
